@@ -231,7 +231,7 @@ namespace Marbles
 
         private IContainer components;
         private TextBox tbName;
-        private BOK bok1;
+        private GameButton bok1;
 
         /// <summary>
         /// Required method for Designer support - do not modify
@@ -240,7 +240,7 @@ namespace Marbles
         private void InitializeComponent()
         {
             this.tbName = new System.Windows.Forms.TextBox();
-            this.bok1 = new Marbles.BOK();
+            this.bok1 = new Marbles.GameButton();
             this.SuspendLayout();
             // 
             // tbName

@@ -22,7 +22,7 @@ namespace Marbles {
       new System.Drawing.Bitmap(Marbles.Properties.Resources._5);
 
     private System.Windows.Forms.CheckBox CBAgain;
-    private BOK bok1;
+    private GameButton bok1;
     private int which_Popup;
 
     /// <summary>
@@ -103,7 +103,7 @@ namespace Marbles {
     /// </summary>
     private void InitializeComponent() {
       CBAgain = new System.Windows.Forms.CheckBox();
-      bok1 = new Marbles.BOK();
+      bok1 = new Marbles.GameButton();
       this.SuspendLayout();
       // 
       // CBAgain
