@@ -202,7 +202,7 @@ namespace Marbles
                 }
             }
             //close window
-            Dispose(true);
+            Close();
          }
 
         /// <summary>
