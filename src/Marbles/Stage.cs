@@ -179,7 +179,7 @@ namespace Marbles
                     marbles[x_randomized, y_randomized].currentx = x_randomized * SIZE;
                     marbles[x_randomized, y_randomized].currenty = y_randomized * SIZE;
                     marblesm[x_randomized, y_randomized] = BUSY;
-                    switch (Rand.Next(1, 8))
+                    switch (Rand.Next(1, 9))
                     {
                         case 1:
                             marbles[x_randomized, y_randomized].type = MarblesType.gray;
