@@ -109,11 +109,7 @@ namespace Marbles.Tests
         public void FullBoardOpensTheScoreDialogThenGameOver()
         {
             Stage stage = panel.stage;
-            MarblesType[] colours = { MarblesType.gray, MarblesType.green, MarblesType.orange, MarblesType.pink,
-                MarblesType.red, MarblesType.blue, MarblesType.yellow, MarblesType.brown };
-            for (int x = 0; x < Stage.WIDTH; x++)
-                for (int y = 0; y < Stage.HEIGHT; y++)
-                    Board.Put(stage, x, y, colours[(x + 2 * y) % 8]);
+            Board.FillWithNoLine(stage);
             stage.m_points = 230;
             string points = null;
 
@@ -152,6 +148,8 @@ namespace Marbles.Tests
                 Ui.MouseClick(endGame, 5, 5);
             }
 
+            // The game window answers clicks again once the dialog is gone.
+            Assert.IsTrue(form.Enabled);
             Assert.AreEqual(2, dialogs.Count);
             Assert.IsTrue(dialogs[0].m_save);
             Assert.AreEqual("70", dialogs[0].m_points);
@@ -207,11 +205,43 @@ namespace Marbles.Tests
         }
 
         [Test]
-        public void CloseButtonEndsTheProgram()
+        public void MainMovesTheBoardUntilTheCloseButtonEndsIt()
         {
-            Ui.Click(Ui.Find<GameButton>(form, "gameButton4"));
+            Stage stage = null;
+            int ticks = 0;
+            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+            user.Interval = 50;
+            user.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f is Form1 && f != form && f.Visible)
+                    {
+                        if (stage == null)
+                        {
+                            // A marble is sent across the board, as two clicks do.
+                            stage = Ui.Find<MyPanel>(f, "myPanel1").stage;
+                            Board.Clear(stage);
+                            Board.Put(stage, 0, 0, MarblesType.red);
+                            stage.m_firstM = new Point(0, 0);
+                            stage.m_secondM = new Point(9, 9);
+                        }
+                        else if (stage.marbles[9, 9].type == MarblesType.red || ++ticks > 100)
+                        {
+                            user.Stop();
+                            Ui.Click(Ui.Find<GameButton>(f, "gameButton4"));
+                        }
+                        return;
+                    }
+                }
+            };
+            user.Start();
 
-            Assert.IsFalse(form.Created);
+            typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+            user.Dispose();
+            Assert.AreEqual(MarblesType.red, stage.marbles[9, 9].type);
+            Assert.AreEqual(MarblesType.empty, stage.marbles[0, 0].type);
         }
     }
 }

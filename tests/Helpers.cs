@@ -42,13 +42,18 @@ namespace Marbles.Tests
         public static Stage Empty()
         {
             Stage stage = new Stage();
+            Clear(stage);
+            return stage;
+        }
+
+        public static void Clear(Stage stage)
+        {
             for (int x = 0; x < Stage.WIDTH; x++)
                 for (int y = 0; y < Stage.HEIGHT; y++)
                 {
                     stage.marbles[x, y].type = MarblesType.empty;
                     stage.marblesm[x, y] = Stage.EMPTY;
                 }
-            return stage;
         }
 
         public static void Put(Stage stage, int x, int y, MarblesType type)
@@ -70,6 +75,25 @@ namespace Marbles.Tests
             piece.currenty = y * Stage.SIZE;
             stage.marbles[x, y] = piece;
             stage.marblesm[x, y] = Stage.BUSY;
+        }
+
+        /// <summary>
+        /// Fills every cell so that no two neighbours in any direction share a colour.
+        /// </summary>
+        public static void FillWithNoLine(Stage stage)
+        {
+            MarblesType[] colours = { MarblesType.gray, MarblesType.green, MarblesType.orange, MarblesType.pink,
+                MarblesType.red, MarblesType.blue, MarblesType.yellow, MarblesType.brown };
+            for (int x = 0; x < Stage.WIDTH; x++)
+                for (int y = 0; y < Stage.HEIGHT; y++)
+                    Put(stage, x, y, colours[(x + 2 * y) % 8]);
+        }
+
+        public static Bonus NewBonus(BonusType kind)
+        {
+            Bonus bonus = new Bonus();
+            bonus.bonusType = kind;
+            return bonus;
         }
 
         public static int Pieces(Stage stage)

@@ -16,12 +16,14 @@ namespace Marbles.Tests
             Board.Put(stage, 1, 0, MarblesType.blue);
             Board.Preview(stage, MarblesType.green, MarblesType.gray, MarblesType.pink);
 
+            Marble red = stage.marbles[0, 0];
+
             Board.Move(stage, 0, 0, 2, 0);
 
-            Assert.AreEqual(MarblesType.red, stage.marbles[2, 0].type);
-            Assert.AreEqual(new Point(80, 0), new Point(stage.marbles[2, 0].currentx, stage.marbles[2, 0].currenty));
-            Assert.AreEqual(MarblesType.empty, stage.marbles[0, 0].type);
-            Assert.AreEqual(Stage.EMPTY, stage.marblesm[0, 0]);
+            Assert.AreSame(red, stage.marbles[2, 0]);
+            Assert.AreEqual(new Point(80, 0), new Point(red.currentx, red.currenty));
+            // The old cell holds another piece now: an empty one, or a previewed one that landed.
+            Assert.AreNotSame(red, stage.marbles[0, 0]);
             Assert.AreEqual(5, Board.Pieces(stage));
             Assert.AreEqual(3, stage.new_marbles.Count);
         }
@@ -108,29 +110,26 @@ namespace Marbles.Tests
             Assert.AreEqual(50, stage.m_points);
         }
 
+        private static Stage RunAroundRedGreenBonus(MarblesType colour)
+        {
+            Stage stage = Board.Empty();
+            Board.Put(stage, 0, 0, colour);
+            Board.Put(stage, 1, 0, colour);
+            Board.Put(stage, 2, 0, Board.NewBonus(BonusType.red_green));
+            Board.Put(stage, 3, 0, colour);
+            Board.Put(stage, 4, 0, colour);
+            return stage;
+        }
+
         [Test]
         public void ColourPairBonusJoinsItsColoursAndEndsAnother()
         {
-            Stage stage = Board.Empty();
-            Bonus rg = new Bonus();
-            rg.bonusType = BonusType.red_green;
-            Board.Put(stage, 0, 0, MarblesType.red);
-            Board.Put(stage, 1, 0, MarblesType.red);
-            Board.Put(stage, 2, 0, rg);
-            Board.Put(stage, 3, 0, MarblesType.red);
-            Board.Put(stage, 4, 0, MarblesType.red);
+            Stage stage = RunAroundRedGreenBonus(MarblesType.red);
             Assert.IsTrue(stage.Search());
             Assert.AreEqual(50, stage.m_points);
             Assert.AreEqual(0, Board.Pieces(stage));
 
-            Stage other = Board.Empty();
-            rg = new Bonus();
-            rg.bonusType = BonusType.red_green;
-            Board.Put(other, 0, 0, MarblesType.blue);
-            Board.Put(other, 1, 0, MarblesType.blue);
-            Board.Put(other, 2, 0, rg);
-            Board.Put(other, 3, 0, MarblesType.blue);
-            Board.Put(other, 4, 0, MarblesType.blue);
+            Stage other = RunAroundRedGreenBonus(MarblesType.blue);
             Assert.IsFalse(other.Search());
             Assert.AreEqual(5, Board.Pieces(other));
         }
@@ -139,9 +138,7 @@ namespace Marbles.Tests
         public void AllMarblesBonusStartsARunOfAnyColour()
         {
             Stage stage = Board.Empty();
-            Bonus all = new Bonus();
-            all.bonusType = BonusType.allmarbles;
-            Board.Put(stage, 0, 3, all);
+            Board.Put(stage, 0, 3, Board.NewBonus(BonusType.allmarbles));
             for (int i = 1; i < 5; i++)
                 Board.Put(stage, 0, 3 + i, MarblesType.brown);
             Assert.IsTrue(stage.Search());
@@ -152,11 +149,9 @@ namespace Marbles.Tests
         public void DynamiteInARunClearsEveryMarbleOfItsColour()
         {
             Stage stage = Board.Empty();
-            Bonus dyn = new Bonus();
-            dyn.bonusType = BonusType.dynamit;
             for (int i = 0; i < 4; i++)
                 Board.Put(stage, i, 0, MarblesType.pink);
-            Board.Put(stage, 4, 0, dyn);
+            Board.Put(stage, 4, 0, Board.NewBonus(BonusType.dynamit));
             Board.Put(stage, 7, 7, MarblesType.pink);
             Board.Put(stage, 8, 8, MarblesType.blue);
 
@@ -197,12 +192,7 @@ namespace Marbles.Tests
         public void FullBoardWithNoLineEndsTheGame()
         {
             Stage stage = Board.Empty();
-            MarblesType[] colours = { MarblesType.gray, MarblesType.green, MarblesType.orange, MarblesType.pink,
-                MarblesType.red, MarblesType.blue, MarblesType.yellow, MarblesType.brown };
-            // No two neighbours in any direction share a colour.
-            for (int x = 0; x < Stage.WIDTH; x++)
-                for (int y = 0; y < Stage.HEIGHT; y++)
-                    Board.Put(stage, x, y, colours[(x + 2 * y) % 8]);
+            Board.FillWithNoLine(stage);
 
             stage.Update();
 
