@@ -55,10 +55,8 @@ namespace ScoreServer
                     for (string header = reader.ReadLine(); !string.IsNullOrEmpty(header); header = reader.ReadLine())
                     {
                         string h = header.ToLowerInvariant();
-                        if (h.EndsWith("close"))
-                            keepAlive = false;
-                        else if (h.EndsWith("keep-alive"))
-                            keepAlive = true;
+                        if (h.StartsWith("connection:") || h.StartsWith("proxy-connection:"))
+                            keepAlive = !h.EndsWith("close");
                     }
 
                     int status;
