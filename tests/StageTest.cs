@@ -73,7 +73,7 @@ namespace Marbles.Tests
         public void FiveInARowColumnOrEitherDiagonalClearAndScore()
         {
             // Direction and length of the run.
-            int[][] runs = { new int[] { 1, 0, 6 }, new int[] { 0, 1, 5 }, new int[] { 1, 1, 5 }, new int[] { -1, 1, 5 } };
+            int[][] runs = { new int[] { 1, 0, 6 }, new int[] { 0, 1, 5 }, new int[] { 1, 1, 5 }, new int[] { -1, 1, 6 } };
             foreach (int[] d in runs)
             {
                 Stage stage = Board.Empty();

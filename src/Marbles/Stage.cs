@@ -700,8 +700,9 @@ namespace Marbles
 
         /// <summary>
         /// Scans from every start cell in direction (_mx, _my) and removes a run of five or more as
-        /// soon as it is counted. x is the outer loop and y the inner, and later start cells see
-        /// cells already emptied.
+        /// soon as it is counted. x is the outer loop, taken from the side a run starts on (right
+        /// to left when _mx is negative), and y the inner, so each run is met at its first cell;
+        /// later start cells see cells already emptied.
         /// </summary>
         public bool SearchMarbles(int _mx, int _my)
         {
@@ -711,7 +712,7 @@ namespace Marbles
             bool czyDvd = false;
 
             //wyszukiwanie kolejnych, 5kul jednakowego rodzaju
-            for (int x = 0; x < WIDTH; x++)
+            for (int x = _mx < 0 ? WIDTH - 1 : 0; x >= 0 && x < WIDTH; x += _mx < 0 ? -1 : 1)
             {
                 for (int y = 0; y < HEIGHT; y++)
                 {
