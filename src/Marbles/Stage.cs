@@ -94,10 +94,16 @@ namespace Marbles
 
         /// <summary>
         /// Buffers keyed by the GetHashCode of the resource stream. Written from thread-pool
-        /// threads in tmp.
+        /// threads in tmp, under a lock on m_cache.
         /// </summary>
         public Dictionary<int, Microsoft.DirectX.DirectSound.Buffer> m_cache =
             new Dictionary<int, Microsoft.DirectX.DirectSound.Buffer>();
+
+        // Each sound's stream is taken from the resources once, so every play of it has the same
+        // hash and finds its buffer in m_cache.
+        private Stream m_pyk1 = Marbles.Properties.Resources.pyk1;
+        private Stream m_pyk2 = Marbles.Properties.Resources.pyk2;
+        private Stream m_brak_ruchu = Marbles.Properties.Resources.brak_ruchu;
 
         public List<Marble> new_marbles;
 
@@ -287,7 +293,7 @@ namespace Marbles
             // clearing here does not blank the preview.
             new_marbles.Clear();
 
-            if (EndGame() >= 0)
+            if (EndGame() > 0)
             {
                 for (int i = 0; i < 3; i++)
                 {
@@ -1035,6 +1041,7 @@ namespace Marbles
                 Stream stream = (Stream)o;
                 int hash = stream.GetHashCode();
                 Microsoft.DirectX.DirectSound.Buffer tmp_buffer;
+                lock (m_cache)
                 if (!m_cache.ContainsKey(hash))
                 {
                     stream.Seek(0, System.IO.SeekOrigin.Begin);
@@ -1051,6 +1058,7 @@ namespace Marbles
                 }
                 Microsoft.DirectX.DirectSound.Buffer buffer = null;
 
+                lock (m_cache)
                 m_cache.TryGetValue(hash, out buffer);
                 if (buffer != null)
                 {
@@ -1070,15 +1078,15 @@ namespace Marbles
             {
                 if (which_sound == SoundType.picked)
                 {
-                    PlaySound(Marbles.Properties.Resources.pyk1);
+                    PlaySound(m_pyk1);
                 }
                 else if (which_sound == SoundType.unplicked)
                 {
-                    PlaySound(Marbles.Properties.Resources.pyk2);
+                    PlaySound(m_pyk2);
                 }
                 else if (which_sound == SoundType.unable_move)
                 {
-                    PlaySound(Marbles.Properties.Resources.brak_ruchu);
+                    PlaySound(m_brak_ruchu);
                 }
             }
 
