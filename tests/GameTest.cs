@@ -106,6 +106,34 @@ namespace Marbles.Tests
         }
 
         [Test]
+        public void SecondClickOnATakenCellPlaysUnableMoveAndSendsNothing()
+        {
+            Stage stage = panel.stage;
+            Board.Clear(stage);
+            Board.Put(stage, 0, 0, MarblesType.red);
+            Board.Put(stage, 5, 5, Board.NewBonus(BonusType.allmarbles));
+            panel.tipses[typeof(Marble)].Add(MarblesType.red.ToString(), true);
+            StringWriter output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Ui.MouseClick(panel, 20, 20);
+                Ui.MouseClick(panel, 220, 220);
+                // The panel itself refuses the cell: no move is handed to the stage.
+                Assert.AreEqual(-1, stage.m_secondM.X);
+                Assert.IsFalse(stage.m_picked);
+                for (int i = 0; i < 50 && !output.ToString().Contains("844 bytes"); i++)
+                    Thread.Sleep(20);
+                StringAssert.Contains("844 bytes", output.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
+
+        [Test]
         public void FullBoardOpensTheScoreDialogThenGameOver()
         {
             Stage stage = panel.stage;
@@ -154,6 +182,7 @@ namespace Marbles.Tests
             Assert.IsTrue(dialogs[0].m_save);
             Assert.AreEqual("70", dialogs[0].m_points);
             Assert.IsFalse(dialogs[1].m_save);
+            Assert.AreEqual("70", dialogs[1].m_points);
         }
 
         [Test]

@@ -13,7 +13,7 @@ namespace Marbles
     private System.ComponentModel.IContainer components;
 
     private GameButton gameButton1;
-   private System.Drawing.Bitmap m_tlo = new System.Drawing.Bitmap(Marbles.Properties.Resources.About);
+   private System.Drawing.Bitmap m_tlo = Marbles.Properties.Resources.About;
 		public AboutForm()
 		{
 			InitializeComponent();
@@ -46,6 +46,7 @@ namespace Marbles
         if (components != null) {
           components.Dispose();
         }
+        m_tlo.Dispose();
       }
       base.Dispose( disposing );
     }

@@ -183,6 +183,7 @@ namespace Marbles {
         myPanel1.stage.Points();
         // musi pojsc tu bo musi dostac (highscore)
         hs1.ShowDialog();
+        hs1.Dispose();
         // game_over is set only after the modal dialog closes, so the next click takes the
         // read-only branch and cannot submit the same score again.
         myPanel1.stage.gameState = GameState.game_over;
@@ -191,8 +192,10 @@ namespace Marbles {
         // nie bedzie mogl poprawiac swego wyniku
         HighScore hs1 = new HighScore(false);
         hs1.StartPosition = FormStartPosition.CenterParent;
+        myPanel1.stage.DrawPoints = new Stage.DrawPointsDelegate(hs1.Set_Up);
         myPanel1.stage.Points();
         hs1.ShowDialog();
+        hs1.Dispose();
 
       }
     }
@@ -224,10 +227,12 @@ namespace Marbles {
         HighScore hs = new HighScore(false);
         hs.StartPosition = FormStartPosition.CenterParent;
         hs.ShowDialog();
+        hs.Dispose();
       } else {
         HighScore hs1 = new HighScore(false);
         hs1.StartPosition = FormStartPosition.CenterParent;
         hs1.ShowDialog();
+        hs1.Dispose();
 
       }
     }
@@ -275,6 +280,7 @@ namespace Marbles {
       AboutForm f1 = new AboutForm();
       f1.StartPosition = FormStartPosition.CenterParent;
       f1.ShowDialog();
+      f1.Dispose();
     }
     #region install
     /// <summary>

@@ -45,7 +45,7 @@ namespace Marbles
         /// <summary>
         /// background
         /// </summary>
-        public Bitmap m_tlo = new Bitmap(Properties.Resources.High_scores);
+        public Bitmap m_tlo = Properties.Resources.High_scores;
 
         private char[] m_separator = new char[] {'\n'}; 
 
@@ -223,6 +223,10 @@ namespace Marbles
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                m_tlo.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -29,6 +29,8 @@ namespace Marbles
 
 		private Bitmap m_tlo = new Bitmap(Properties.Resources.ze_ramkou);
 		private Bitmap m_high_score = new Bitmap(Properties.Resources.High_scores);
+		private Bitmap m_game_over = Properties.Resources.game_over;
+		private Bitmap m_special_bonus = Properties.Resources.special_bonus;
 		private System.Windows.Forms.Timer m_timer1;
 		public MyPanel()
 		{
@@ -56,11 +58,11 @@ namespace Marbles
 			stage.Draw(g);
 			if (stage.gameState == GameState.game_over)
 			{
-				g.DrawImageUnscaled(Properties.Resources.game_over, (m_tlo.Width - Properties.Resources.game_over.Width) / 2, (m_tlo.Height - Properties.Resources.game_over.Height) / 2);
+				g.DrawImageUnscaled(m_game_over, (m_tlo.Width - m_game_over.Width) / 2, (m_tlo.Height - m_game_over.Height) / 2);
 			}
 			if (stage.sbonus)
 			{
-				g.DrawImageUnscaled(Properties.Resources.special_bonus, (m_tlo.Width - Properties.Resources.special_bonus.Width) / 2, (m_tlo.Height - Properties.Resources.special_bonus.Height) / 2);
+				g.DrawImageUnscaled(m_special_bonus, (m_tlo.Width - m_special_bonus.Width) / 2, (m_tlo.Height - m_special_bonus.Height) / 2);
 			}
 
 			// Only one timer may exist while the banner is up. Its single tick clears sbonus after
@@ -119,6 +121,7 @@ namespace Marbles
 								{
 									tips.Add(stage.marbles[xf, yf].type.ToString(), true);
 								}
+								p.Dispose();
 							}
 						}
 
@@ -140,6 +143,7 @@ namespace Marbles
 									{
 										tips.Add(BonusType.allmarbles.ToString(), true);
 									}
+									p.Dispose();
 								}
 							}
 							//bomba
@@ -155,6 +159,7 @@ namespace Marbles
 									{
 										tips.Add(BonusType.dynamit.ToString(), true);
 									}
+									p.Dispose();
 								}
 							}
 							//bonusy kolorowe
@@ -173,6 +178,7 @@ namespace Marbles
 									tips.Add(BonusType.gray_orange.ToString(), true);
 									tips.Add(BonusType.red_green.ToString(), true);
 								}
+								p.Dispose();
 							}
 						}
 
@@ -191,6 +197,7 @@ namespace Marbles
 								{
 									tips.Add((stage.marbles[xf, yf] as Bomb).type.ToString(), true);
 								}
+								p.Dispose();
 							}
 						}
 						else throw new Exception("nieznany typ");
@@ -238,8 +245,8 @@ namespace Marbles
 				else
 				{
 					if (stage.marbles[xs, ys].type == MarblesType.empty
-						|| stage.marbles[xs, ys].GetType() != typeof(Bonus)
-						|| stage.marbles[xs, ys].GetType() != typeof(Bomb))
+						&& stage.marbles[xs, ys].GetType() != typeof(Bonus)
+						&& stage.marbles[xs, ys].GetType() != typeof(Bomb))
 					{
 						stage.marbles[xf, yf].marbleState = MarbleState.returnToOS;
 						// The move target is passed through m_secondM. The panel's own coordinates
@@ -254,6 +261,7 @@ namespace Marbles
 					}
 					else //nie mozna kliknac na takiego marbla
 					{
+						stage.playSoundFromResource(SoundType.unable_move);
 						stage.m_picked = false;
 						stage.marbles[xf, yf].marbleState = MarbleState.returnToOS;
 						xf = -1;
@@ -276,6 +284,7 @@ namespace Marbles
 				stage.DrawPoints = s.Set_Up;
 				stage.Points();
 				s.ShowDialog();
+				s.Dispose();
 				stage.gameState = GameState.game_over;
 			}
 			stage.Update();

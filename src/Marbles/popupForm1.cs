@@ -11,15 +11,15 @@ namespace Marbles {
   public class popupForm1 : Form {
     private System.ComponentModel.IContainer components;
     private System.Drawing.Bitmap marble =
-                new System.Drawing.Bitmap(Marbles.Properties.Resources._1);
+                Marbles.Properties.Resources._1;
     private System.Drawing.Bitmap bonus =
-      new System.Drawing.Bitmap(Marbles.Properties.Resources._2);
+      Marbles.Properties.Resources._2;
     private System.Drawing.Bitmap bonusd =
-      new System.Drawing.Bitmap(Marbles.Properties.Resources._3);
+      Marbles.Properties.Resources._3;
     private System.Drawing.Bitmap bonusa =
-      new System.Drawing.Bitmap(Marbles.Properties.Resources._4);
+      Marbles.Properties.Resources._4;
     private System.Drawing.Bitmap bomb =
-      new System.Drawing.Bitmap(Marbles.Properties.Resources._5);
+      Marbles.Properties.Resources._5;
 
     private System.Windows.Forms.CheckBox CBAgain;
     private GameButton bok1;
@@ -54,6 +54,7 @@ namespace Marbles {
       } else {
         DialogResult = DialogResult.Cancel;
       }
+      base.OnFormClosing(e);
     }
     protected override void OnPaint(PaintEventArgs e) {
       // Only values 1 to 5 draw an image. Any other value, including the default 0 before Set_Up,
@@ -92,6 +93,11 @@ namespace Marbles {
         {
           components.Dispose();
         }
+        marble.Dispose();
+        bonus.Dispose();
+        bonusd.Dispose();
+        bonusa.Dispose();
+        bomb.Dispose();
       }
       base.Dispose(disposing);
     }
