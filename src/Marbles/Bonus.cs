@@ -106,7 +106,7 @@ namespace Marbles
 					}
 					break;
 			}
-			g.DrawImage(picture, currentx + 4 + (Stage.BOARD_SIZE - (Stage.BOARD_SIZE * (scale / 100))) / 2, currenty + 4 + (Stage.BOARD_SIZE - (Stage.BOARD_SIZE * (scale / 100))) / 2, Stage.BOARD_SIZE * (scale / 100), Stage.BOARD_SIZE * (scale / 100));
+			g.DrawImage(picture, currentx + 4 + (Stage.SIZE - (Stage.SIZE * (scale / 100))) / 2, currenty + 4 + (Stage.SIZE - (Stage.SIZE * (scale / 100))) / 2, Stage.SIZE * (scale / 100), Stage.SIZE * (scale / 100));
 		}
 		
 		/// <summary>

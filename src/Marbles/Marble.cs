@@ -33,7 +33,7 @@ namespace Marbles
 		public List<PathFinderNode> marble_path;
 		public int pathIndex;
 		/// <summary>
-		/// Size as a percentage of BOARD_SIZE. 100 is full size.
+		/// Size as a percentage of SIZE. 100 is full size.
 		/// </summary>
 		public float scale;
 		public MarbleState marbleState;
@@ -119,12 +119,12 @@ namespace Marbles
 			}
 			// The scaled image is centred in its cell and shifted by 4 px. For a 40 px cell at
 			// scale 50: size 20, offset 10 + 4 = 14.
-			g.DrawImage(picture, currentx + 4 + (Stage.BOARD_SIZE - (Stage.BOARD_SIZE * (scale / 100))) / 2, currenty + 4 + (Stage.BOARD_SIZE - (Stage.BOARD_SIZE * (scale / 100))) / 2, Stage.BOARD_SIZE * (scale / 100), Stage.BOARD_SIZE * (scale / 100));
+			g.DrawImage(picture, currentx + 4 + (Stage.SIZE - (Stage.SIZE * (scale / 100))) / 2, currenty + 4 + (Stage.SIZE - (Stage.SIZE * (scale / 100))) / 2, Stage.SIZE * (scale / 100), Stage.SIZE * (scale / 100));
 		}
 
 		/// <summary>
 		/// Moves half a cell per call toward the next path node, so each cell step takes two calls.
-		/// Positions match node * BOARD_SIZE exactly only when BOARD_SIZE is even.
+		/// Positions match node * SIZE exactly only when SIZE is even.
 		/// </summary>
 		public void Update()
 		{
@@ -137,8 +137,8 @@ namespace Marbles
 					JuzKoniec(marble_path[0].X, marble_path[0].Y, marble_path[pathIndex].X, marble_path[pathIndex].Y);
 					pathIndex = 0;
 				}
-				else if (currentx == marble_path[pathIndex + 1].X * Stage.BOARD_SIZE
-					&& currenty == marble_path[pathIndex + 1].Y * Stage.BOARD_SIZE)
+				else if (currentx == marble_path[pathIndex + 1].X * Stage.SIZE
+					&& currenty == marble_path[pathIndex + 1].Y * Stage.SIZE)
 				{
 					
 					pathIndex++;
@@ -152,7 +152,7 @@ namespace Marbles
 				}
 				else
 				{
-                    int shift = Stage.BOARD_SIZE / 2;
+                    int shift = Stage.SIZE / 2;
 
 					if (marble_path[pathIndex].X < marble_path[pathIndex + 1].X)
 					{

@@ -84,8 +84,8 @@ namespace Marbles
 			// is in play.
 			if (!stage.m_picked && xf == -1 && yf == -1 && !stage.sbonus && stage.gameState == GameState.play)
 			{
-				xf = e.X / Stage.BOARD_SIZE;
-				yf = e.Y / Stage.BOARD_SIZE;
+				xf = e.X / Stage.SIZE;
+				yf = e.Y / Stage.SIZE;
 
 				// A click on the outermost pixel row or column gives index 10, which is pulled
 				// back to 9 so it lands on the last cell.
@@ -113,7 +113,7 @@ namespace Marbles
 								p.StartPosition = FormStartPosition.Manual;
 								// The popup opens one cell left of the clicked cell and 15 px
 								// above it, in screen coordinates.
-								p.Location = PointToScreen(new Point(xf * Stage.BOARD_SIZE - Stage.BOARD_SIZE, yf * Stage.BOARD_SIZE - 15));
+								p.Location = PointToScreen(new Point(xf * Stage.SIZE - Stage.SIZE, yf * Stage.SIZE - 15));
 								p.Set_Up(1);
 								// The tip is marked as seen only when closed with OK. Otherwise it
 								// shows again on the next click.
@@ -137,7 +137,7 @@ namespace Marbles
 								{
 									popupForm1 p = new popupForm1();
 									p.StartPosition = FormStartPosition.Manual;
-									p.Location = PointToScreen(new Point(xf * Stage.BOARD_SIZE - Stage.BOARD_SIZE, yf * Stage.BOARD_SIZE - 15));
+									p.Location = PointToScreen(new Point(xf * Stage.SIZE - Stage.SIZE, yf * Stage.SIZE - 15));
 									p.Set_Up(3);
 									if (p.ShowDialog() == DialogResult.OK)
 									{
@@ -153,7 +153,7 @@ namespace Marbles
 								{
 									popupForm1 p = new popupForm1();
 									p.StartPosition = FormStartPosition.Manual;
-									p.Location = PointToScreen(new Point(xf * Stage.BOARD_SIZE - Stage.BOARD_SIZE, yf * Stage.BOARD_SIZE - 15));
+									p.Location = PointToScreen(new Point(xf * Stage.SIZE - Stage.SIZE, yf * Stage.SIZE - 15));
 									p.Set_Up(4);
 									if (p.ShowDialog() == DialogResult.OK)
 									{
@@ -167,7 +167,7 @@ namespace Marbles
 							{
 								popupForm1 p = new popupForm1();
 								p.StartPosition = FormStartPosition.Manual;
-								p.Location = PointToScreen(new Point(xf * Stage.BOARD_SIZE - Stage.BOARD_SIZE, yf * Stage.BOARD_SIZE - 15));
+								p.Location = PointToScreen(new Point(xf * Stage.SIZE - Stage.SIZE, yf * Stage.SIZE - 15));
 								p.Set_Up(2);
 								// One colour-bonus tip covers all four colour pairs, so each of
 								// them is marked as seen.
@@ -191,7 +191,7 @@ namespace Marbles
 								Dictionary<string, bool> tips = tipses[m.GetType()];
 								popupForm1 p = new popupForm1();
 								p.StartPosition = FormStartPosition.Manual;
-								p.Location = PointToScreen(new Point(xf * Stage.BOARD_SIZE - Stage.BOARD_SIZE, yf * Stage.BOARD_SIZE - 15));
+								p.Location = PointToScreen(new Point(xf * Stage.SIZE - Stage.SIZE, yf * Stage.SIZE - 15));
 								p.Set_Up(5);
 								if (p.ShowDialog() == DialogResult.OK)
 								{
@@ -225,8 +225,8 @@ namespace Marbles
 			}
 			else if (stage.m_picked && xf != -1 && yf != -1 && !stage.sbonus && stage.gameState == GameState.play)
 			{
-				xs = e.X / Stage.BOARD_SIZE;
-				ys = e.Y / Stage.BOARD_SIZE;
+				xs = e.X / Stage.SIZE;
+				ys = e.Y / Stage.SIZE;
 				if (xs == 10)
 					xs--;
 				if (ys == 10)

@@ -26,7 +26,6 @@ namespace Marbles
         /// Cell size in pixels: cell (3, 7) draws at (120, 280).
         /// </summary>
         public const int SIZE = 40;
-        public const int BOARD_SIZE = SIZE;
         /// <summary>
         /// NewStage uses this as the number of starting marbles. Line detection compares against 5
         /// directly.
