@@ -48,7 +48,7 @@ namespace Marbles
             switch (marbleState)
             {
                 case MarbleState.normal:
-                    scale = 100;
+                    scale = Stage.SCALE;
                     stop = false;
                     break;
                 case MarbleState.picked:
@@ -67,7 +67,7 @@ namespace Marbles
                     else if (stop)
                     {
                         scale++;
-                        if (scale == 100)
+                        if (scale == Stage.SCALE)
                         {
                             stop = false;
                         }
@@ -76,22 +76,22 @@ namespace Marbles
                     break;
                 case MarbleState.returnToOS:
                     // Grows back one step per Draw, then returns to normal.
-                    if (scale < 100)
+                    if (scale < Stage.SCALE)
                     {
                         scale++;
                     }
-                    else if (scale == 100)
+                    else if (scale == Stage.SCALE)
                     {
                         marbleState = MarbleState.normal;
                         stop = false;
-                        scale = 100;
+                        scale = Stage.SCALE;
                     }
                     break;
             }
 
             // The image is 40 * scale/100 px and shifts by half the shrinkage to stay centred. At
             // scale 50 it is 20 px, drawn 14 px in from currentx.
-            g.DrawImage(picture, currentx + 4 + (40f - 40f * (scale / 100f)) / 2f, currenty + 4 + (40f - 40f * (scale / 100f)) / 2f, 40f * (scale / 100f), 40f * (scale / 100f));
+            g.DrawImage(picture, currentx + Stage.OFFSET + (Stage.SIZE - Stage.SIZE * (scale / Stage.SCALE)) / 2f, currenty + Stage.OFFSET + (Stage.SIZE - Stage.SIZE * (scale / Stage.SCALE)) / 2f, Stage.SIZE * (scale / Stage.SCALE), Stage.SIZE * (scale / Stage.SCALE));
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Marbles
 			switch (marbleState)
 			{
 				case MarbleState.normal:
-					scale = 100;
+					scale = Stage.SCALE;
 					stop = false;
 					break;
 				case MarbleState.picked:
@@ -87,26 +87,26 @@ namespace Marbles
 					else if (stop)
 					{
 						scale++;
-						if (scale == 100)
+						if (scale == Stage.SCALE)
 						{
 							stop = false;
 						}
 					}
 					break;
 				case MarbleState.returnToOS:
-					if (scale < 100)
+					if (scale < Stage.SCALE)
 					{
 						scale++;
 					}
-					else if (scale == 100)
+					else if (scale == Stage.SCALE)
 					{
 						marbleState = MarbleState.normal;
 						stop = false;
-						scale = 100;
+						scale = Stage.SCALE;
 					}
 					break;
 			}
-			g.DrawImage(picture, currentx + 4 + (Stage.SIZE - (Stage.SIZE * (scale / 100))) / 2, currenty + 4 + (Stage.SIZE - (Stage.SIZE * (scale / 100))) / 2, Stage.SIZE * (scale / 100), Stage.SIZE * (scale / 100));
+			g.DrawImage(picture, currentx + Stage.OFFSET + (Stage.SIZE - (Stage.SIZE * (scale / Stage.SCALE))) / 2, currenty + Stage.OFFSET + (Stage.SIZE - (Stage.SIZE * (scale / Stage.SCALE))) / 2, Stage.SIZE * (scale / Stage.SCALE), Stage.SIZE * (scale / Stage.SCALE));
 		}
 		
 		/// <summary>

@@ -42,7 +42,7 @@ namespace Marbles
 		public Marble()
 		{
 			AnimState.go = false;
-			scale = 100;
+			scale = Stage.SCALE;
 		}
 		
 		public virtual void Draw(Graphics g)
@@ -79,7 +79,7 @@ namespace Marbles
 			switch (marbleState)
 			{
 				case MarbleState.normal:
-					scale = 100;
+					scale = Stage.SCALE;
 					stop = false;
 					break;
 				// A picked piece pulses between 100 and 50, one step per Draw. When stop is true
@@ -96,7 +96,7 @@ namespace Marbles
 					else if (stop)
 					{
 						scale++;
-						if (scale == 100)
+						if (scale == Stage.SCALE)
 						{
 							stop = false;
 						}
@@ -105,21 +105,21 @@ namespace Marbles
 				// When a pick ends, the piece grows one step per Draw until it reaches 100, then
 				// returns to normal.
 				case MarbleState.returnToOS:
-					if (scale < 100)
+					if (scale < Stage.SCALE)
 					{
 						scale++;
 					}
-					else if (scale == 100)
+					else if (scale == Stage.SCALE)
 					{
 						marbleState = MarbleState.normal;
 						stop = false;
-						scale = 100;
+						scale = Stage.SCALE;
 					}
 					break;
 			}
 			// The scaled image is centred in its cell and shifted by 4 px. For a 40 px cell at
 			// scale 50: size 20, offset 10 + 4 = 14.
-			g.DrawImage(picture, currentx + 4 + (Stage.SIZE - (Stage.SIZE * (scale / 100))) / 2, currenty + 4 + (Stage.SIZE - (Stage.SIZE * (scale / 100))) / 2, Stage.SIZE * (scale / 100), Stage.SIZE * (scale / 100));
+			g.DrawImage(picture, currentx + Stage.OFFSET + (Stage.SIZE - (Stage.SIZE * (scale / Stage.SCALE))) / 2, currenty + Stage.OFFSET + (Stage.SIZE - (Stage.SIZE * (scale / Stage.SCALE))) / 2, Stage.SIZE * (scale / Stage.SCALE), Stage.SIZE * (scale / Stage.SCALE));
 		}
 
 		/// <summary>

@@ -89,9 +89,9 @@ namespace Marbles
 
 				// A click on the outermost pixel row or column gives index 10, which is pulled
 				// back to 9 so it lands on the last cell.
-				if (xf == 10)
+				if (xf == Stage.WIDTH)
 					xf--;
-				if (yf == 10)
+				if (yf == Stage.HEIGHT)
 					yf--;
 				if (stage.marbles[xf, yf].type != MarblesType.empty
 					|| stage.marbles[xf, yf].GetType() == typeof(Bonus)
@@ -227,9 +227,9 @@ namespace Marbles
 			{
 				xs = e.X / Stage.SIZE;
 				ys = e.Y / Stage.SIZE;
-				if (xs == 10)
+				if (xs == Stage.WIDTH)
 					xs--;
-				if (ys == 10)
+				if (ys == Stage.HEIGHT)
 					ys--;
 				// Clicking the picked cell again cancels the pick, and the marble grows back to
 				// full size.

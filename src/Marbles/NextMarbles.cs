@@ -35,7 +35,7 @@ namespace Marbles
                     // board builds new objects from their type, so these coordinates never reach
                     // the board.
                     m.currentx = 0;
-                    m.currenty = i*40;
+                    m.currenty = i*Stage.SIZE;
                     i++;
                     m.Draw(g);
                 }

@@ -27,8 +27,7 @@ namespace Marbles
         /// </summary>
         public const int SIZE = 40;
         /// <summary>
-        /// NewStage uses this as the number of starting marbles. Line detection compares against 5
-        /// directly.
+        /// NewStage places this many starting marbles, and a run this long or longer is cleared.
         /// </summary>
         public const int HOW_MUCH = 5; //ile kulek musi s¹ ustawione real-live
         public const int MOVE_SIZE = 20;
@@ -156,8 +155,8 @@ namespace Marbles
                 }
 
             //wypelnienie boku zajete, ze wzgledu na algorytm backenda
-            for (int y = 10; y < 16; y++)
-                for (int x = 10; x < 16; x++)
+            for (int y = HEIGHT; y < 16; y++)
+                for (int x = WIDTH; x < 16; x++)
                 {
                     // Only the 10..15 corner is written here. The other off-board cells keep the
                     // byte default 0, which already equals BUSY.
@@ -170,8 +169,8 @@ namespace Marbles
             int y_randomized;
             for (int i = 0; i < HOW_MUCH; i++)
             {
-                x_randomized = Rand.Next(0, 10);
-                y_randomized = Rand.Next(0, 10);
+                x_randomized = Rand.Next(0, WIDTH);
+                y_randomized = Rand.Next(0, HEIGHT);
 
                 if (marbles[x_randomized, y_randomized].type != MarblesType.empty)
                 {
@@ -519,8 +518,8 @@ namespace Marbles
                             // guarantees one exists.
                             do
                             {
-                                x_randomized = Rand.Next(0, 10);
-                                y_randomized = Rand.Next(0, 10);
+                                x_randomized = Rand.Next(0, WIDTH);
+                                y_randomized = Rand.Next(0, HEIGHT);
                             } while (marbles[x_randomized, y_randomized].GetType() == typeof(Bonus) || marbles[x_randomized, y_randomized].GetType() == typeof(Bomb) || (marbles[x_randomized, y_randomized].GetType() == typeof(Marble) && marbles[x_randomized, y_randomized].type != MarblesType.empty));
 
                             // A fresh object of the same kind goes on the board. The preview
@@ -941,7 +940,7 @@ namespace Marbles
 
                     // Reached only after counting from (x, y). Empty, Bomb and colourless Bonus
                     // start cells skip it.
-                    if (ile >= 5)
+                    if (ile >= HOW_MUCH)
                     {
                         b = true;
 
@@ -958,12 +957,12 @@ namespace Marbles
                             int digit_y = y + _my * ileDel;
                             Marble m_new1 = new Marble();
                             m_new1.type = MarblesType.empty;
-                            if (digit_x >= 10)
-                                digit_x = 9;
+                            if (digit_x >= WIDTH)
+                                digit_x = WIDTH - 1;
                             if (digit_x < 0)
                                 digit_x = 0;
-                            if (digit_y >= 10)
-                                digit_y = 9;
+                            if (digit_y >= HEIGHT)
+                                digit_y = HEIGHT - 1;
                             if (digit_y < 0)
                                 digit_y = 0;
                             marbles[digit_x, digit_y] = m_new1;
