@@ -237,6 +237,7 @@ namespace Marbles.Tests
         public void MainMovesTheBoardUntilTheCloseButtonEndsIt()
         {
             Stage stage = null;
+            Marble moved = null;
             int ticks = 0;
             System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
             user.Interval = 50;
@@ -252,10 +253,11 @@ namespace Marbles.Tests
                             stage = Ui.Find<MyPanel>(f, "myPanel1").stage;
                             Board.Clear(stage);
                             Board.Put(stage, 0, 0, MarblesType.red);
+                            moved = stage.marbles[0, 0];
                             stage.m_firstM = new Point(0, 0);
                             stage.m_secondM = new Point(9, 9);
                         }
-                        else if (stage.marbles[9, 9].type == MarblesType.red || ++ticks > 100)
+                        else if (stage.marbles[9, 9] == moved || ++ticks > 100)
                         {
                             user.Stop();
                             Ui.Click(Ui.Find<GameButton>(f, "gameButton4"));
@@ -269,8 +271,8 @@ namespace Marbles.Tests
             typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
             user.Dispose();
-            Assert.AreEqual(MarblesType.red, stage.marbles[9, 9].type);
-            Assert.AreEqual(MarblesType.empty, stage.marbles[0, 0].type);
+            // The same object is looked for: a preview marble may land on (0, 0) after the move.
+            Assert.AreSame(moved, stage.marbles[9, 9]);
         }
     }
 }
