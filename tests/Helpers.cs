@@ -98,7 +98,7 @@ namespace Marbles.Tests
 
         public static int Pieces(Stage stage)
         {
-            return Stage.WIDTH * Stage.HEIGHT - stage.EndGame();
+            return Stage.WIDTH * Stage.HEIGHT - stage.FreeCells();
         }
 
         /// <summary>

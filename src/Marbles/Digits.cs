@@ -31,7 +31,7 @@ namespace Marbles
 
 		}
 
-		public static void Work()
+		public static void Load()
 		{
 			m_digits = new Bitmap[10];
 

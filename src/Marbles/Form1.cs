@@ -46,7 +46,7 @@ namespace Marbles {
       // instead.
       FormBorderStyle = FormBorderStyle.None;
       // digity dorobilem 
-      Digits.Work();
+      Digits.Load();
       // Reading Handle here creates the window handle, which SetCooperativeLevel needs. Any
       // failure, such as having no sound device, is swallowed.
       try {
@@ -215,7 +215,7 @@ namespace Marbles {
     /// <param name="sender">object publishing the event</param>
     /// <param name="e">arguments connected with this event</param>
     private void panelSound1_MouseClick(object sender, MouseEventArgs e) {
-      myPanel1.stage.PlayS();
+      myPanel1.stage.ToggleSound();
     }
     /// <summary>
     /// Event handler responsible for handling click event from gameButton3 (highscores)

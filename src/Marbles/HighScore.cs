@@ -91,11 +91,11 @@ namespace Marbles
                     //create tmp score object
                     Score _score = new Score();
                     //split line in 2 parts
-                    string[] tmp = item.Split(m_separator2, 2);
+                    string[] parts = item.Split(m_separator2, 2);
                     //first - points
-                    _score.points = tmp[0];
+                    _score.points = parts[0];
                     //second - name
-                    _score.name = tmp[1];
+                    _score.name = parts[1];
                     //add/save to list
                     scores.Add(_score);
                 }

@@ -92,7 +92,7 @@ namespace Marbles
 
         /// <summary>
         /// Buffers keyed by the GetHashCode of the resource stream. Written from thread-pool
-        /// threads in tmp, under a lock on m_cache.
+        /// threads in PlayFromCache, under a lock on m_cache.
         /// </summary>
         public Dictionary<int, Microsoft.DirectX.DirectSound.Buffer> m_cache =
             new Dictionary<int, Microsoft.DirectX.DirectSound.Buffer>();
@@ -115,7 +115,7 @@ namespace Marbles
 
         public Stage()
         {
-            // NewStage must run first, because NextMarbles counts free cells through EndGame,
+            // NewStage must run first, because NextMarbles counts free cells through FreeCells,
             // which reads every board cell. DrawMarbles is still null here, so this first preview
             // reaches no panel by itself.
             NewStage();
@@ -291,7 +291,7 @@ namespace Marbles
             // clearing here does not blank the preview.
             new_marbles.Clear();
 
-            if (EndGame() > 0)
+            if (FreeCells() > 0)
             {
                 for (int i = 0; i < 3; i++)
                 {
@@ -494,7 +494,7 @@ namespace Marbles
                     }
 
                 //przegrana...
-                if (EndGame() == 0 && !Search())
+                if (FreeCells() == 0 && !Search())
                 {
                     // Reached only on a full board. Because of short-circuiting, Search runs in
                     // that condition only then, and it found nothing to clear.
@@ -510,11 +510,11 @@ namespace Marbles
                     {
                         // Rechecked for each marble, so if the board fills partway, the remaining
                         // previews are dropped.
-                        if (EndGame() > 0)
+                        if (FreeCells() > 0)
                         {
                             int x_randomized;
                             int y_randomized;
-                            // Retries until it lands on a plain empty Marble. EndGame() > 0
+                            // Retries until it lands on a plain empty Marble. FreeCells() > 0
                             // guarantees one exists.
                             do
                             {
@@ -568,7 +568,7 @@ namespace Marbles
                         // Newly placed marbles can complete a line, which is cleared and scored at
                         // once. A new preview is drawn only while free cells remain.
                         Search();
-                        if (EndGame() > 0)
+                        if (FreeCells() > 0)
                         {
                             NextMarbles();
                         }
@@ -584,7 +584,7 @@ namespace Marbles
 
 
         //metoda zwraca iloœæ wolnych miejsc
-        public int EndGame()
+        public int FreeCells()
         {
             // Counts free cells, meaning plain Marble objects with type empty. A result of 0 means
             // the board is full.
@@ -712,7 +712,7 @@ namespace Marbles
         {
             bool b = false;
             int ile = 0;
-            MarblesType mTtype = MarblesType.empty;
+            MarblesType runType = MarblesType.empty;
             bool czyDvd = false;
 
             //wyszukiwanie kolejnych, 5kul jednakowego rodzaju
@@ -723,7 +723,7 @@ namespace Marbles
                     if (marbles[x, y].GetType() == typeof(Marble))
                     {
                         Marble locMarb = marbles[x, y];
-                        mTtype = locMarb.type;
+                        runType = locMarb.type;
                         // A run starting at a plain marble grows with the same colour, or with a
                         // Bonus whose marbleList holds that colour. A Bomb, an empty cell or
                         // another colour ends it.
@@ -852,7 +852,7 @@ namespace Marbles
                                     if (marbles[xx, yy].type == bt)
                                     {
                                         mt = bt;
-                                        mTtype = bt; // this is for check, if true in dvd!
+                                        runType = bt; // this is for check, if true in dvd!
                                         break;
 
                                     }
@@ -953,35 +953,35 @@ namespace Marbles
                         {
 
                             playSoundFromResource(SoundType.cut);
-                            int digit_x = x + _mx * ileDel;
-                            int digit_y = y + _my * ileDel;
+                            int cell_x = x + _mx * ileDel;
+                            int cell_y = y + _my * ileDel;
                             Marble m_new1 = new Marble();
                             m_new1.type = MarblesType.empty;
-                            if (digit_x >= WIDTH)
-                                digit_x = WIDTH - 1;
-                            if (digit_x < 0)
-                                digit_x = 0;
-                            if (digit_y >= HEIGHT)
-                                digit_y = HEIGHT - 1;
-                            if (digit_y < 0)
-                                digit_y = 0;
-                            marbles[digit_x, digit_y] = m_new1;
-                            marbles[digit_x, digit_y].JuzKoniec += new Marble.Skonczylam(Stage_JuzKoniec);
+                            if (cell_x >= WIDTH)
+                                cell_x = WIDTH - 1;
+                            if (cell_x < 0)
+                                cell_x = 0;
+                            if (cell_y >= HEIGHT)
+                                cell_y = HEIGHT - 1;
+                            if (cell_y < 0)
+                                cell_y = 0;
+                            marbles[cell_x, cell_y] = m_new1;
+                            marbles[cell_x, cell_y].JuzKoniec += new Marble.Skonczylam(Stage_JuzKoniec);
 
                             zamianka = true;
-                            marblesm[digit_x, digit_y] = EMPTY;
+                            marblesm[cell_x, cell_y] = EMPTY;
 
                         }
                         // Ten points per cell: a run of 6 scores 60.
                         m_points += (ile * 10);
                         // Dynamite in the run also empties every cell of the run's colour across
                         // the board, with no extra points.
-                        if (czyDvd == true && mTtype != MarblesType.empty)
+                        if (czyDvd == true && runType != MarblesType.empty)
                         {
                             for (int xxx = 0; xxx < WIDTH; xxx++)
                                 for (int yyy = 0; yyy < HEIGHT; yyy++)
                                 {
-                                    if (marbles[xxx, yyy].type == mTtype)
+                                    if (marbles[xxx, yyy].type == runType)
                                     {
                                         Marble m_new2 = new Marble();
                                         m_new2.type = MarblesType.empty;
@@ -992,7 +992,7 @@ namespace Marbles
                                     }
                                 }
                             czyDvd = false;
-                            mTtype = MarblesType.empty;
+                            runType = MarblesType.empty;
                         }
                     }
                 }
@@ -1006,7 +1006,7 @@ namespace Marbles
 
 
         //wyciszanie dŸwiêku oraz dŸwiêki
-        internal void PlayS()
+        internal void ToggleSound()
         {
             // DrawSound must be assigned first, because invoking a null delegate throws
             // NullReferenceException.
@@ -1022,7 +1022,7 @@ namespace Marbles
             // zabezpieczenie przed og³uszaniem graczy...
             if (m_sound == true)
             {
-                ThreadPool.QueueUserWorkItem(new WaitCallback(tmp), stream);
+                ThreadPool.QueueUserWorkItem(new WaitCallback(PlayFromCache), stream);
             }
         }
 
@@ -1031,7 +1031,7 @@ namespace Marbles
         /// DirectSound buffer. If that throws, nothing is cached and the sound is skipped, so the
         /// next request tries again.
         /// </summary>
-        private void tmp(object o)
+        private void PlayFromCache(object o)
         {
             // Without a device, every sound is skipped.
             if (dSound != null)
