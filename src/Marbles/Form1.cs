@@ -98,7 +98,7 @@ namespace Marbles {
         base.WndProc(ref m);
         // Hits on the form's own surface are reported as the caption, so dragging anywhere there
         // moves the window. Child controls do their own hit testing and still get their clicks.
-        if ((int)m.Result == (int)0x1) {
+        if ((int)m.Result == 0x1) {
           // Trap HTCLIENT
           m.Result = (IntPtr)0x2;
           // And turn it into an HTCAPTION

@@ -195,7 +195,7 @@ namespace Marbles
 								p.Set_Up(5);
 								if (p.ShowDialog() == DialogResult.OK)
 								{
-									tips.Add((stage.marbles[xf, yf] as Bomb).type.ToString(), true);
+									tips.Add(stage.marbles[xf, yf].type.ToString(), true);
 								}
 								p.Dispose();
 							}

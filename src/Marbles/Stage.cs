@@ -249,8 +249,8 @@ namespace Marbles
                 marbles[firstx, firsty] = bFirstNew;
                 marbles[secondx, secondy] = bFirst;
                 (marbles[secondx, secondy] as Bonus).bonusType = bFirst.bonusType;
-                (marbles[secondx, secondy] as Bonus).currentx = secondx * SIZE;
-                (marbles[secondx, secondy] as Bonus).currenty = secondy * SIZE;
+                marbles[secondx, secondy].currentx = secondx * SIZE;
+                marbles[secondx, secondy].currenty = secondy * SIZE;
 
             }
             else if (marbles[firstx, firsty].GetType() == typeof(Bomb))
@@ -262,8 +262,8 @@ namespace Marbles
                 marbles[firstx, firsty] = bFirstNew;
                 marbles[secondx, secondy] = bFirst;
                 (marbles[secondx, secondy] as Bomb).bombType = bFirst.bombType;
-                (marbles[secondx, secondy] as Bomb).currentx = secondx * SIZE;
-                (marbles[secondx, secondy] as Bomb).currenty = secondy * SIZE;
+                marbles[secondx, secondy].currentx = secondx * SIZE;
+                marbles[secondx, secondy].currenty = secondy * SIZE;
                 (marbles[secondx, secondy] as Bomb).moved = true;
             }
 
